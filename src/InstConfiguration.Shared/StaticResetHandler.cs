@@ -15,20 +15,12 @@ namespace Xsa.InstConfiguration.Shared
 		/// </summary>
 		public static void Register(Type type, Action reset)
 		{
-			lock (_resets)
-			{
-				_resets[type] = reset;
-			}
+			_resets[type] = reset;
 		}
 
 		public static void ResetAll()
 		{
-			List<Action> resets;
-			lock (_resets)
-			{
-				resets = new List<Action>(_resets.Values);
-			}
-			foreach (Action reset in resets)
+			foreach (Action reset in _resets.Values)
 			{
 				reset();
 			}

@@ -71,7 +71,7 @@ namespace Agilent.SA.SystemInternal
 	/// </summary>
 	public class SystemDataService : ISystemDataService
 	{
-		readonly Hashtable _dataDictionary = Hashtable.Synchronized(new Hashtable());
+		readonly Hashtable _dataDictionary = new Hashtable();
 
 		public Hashtable DataDictionary
 		{
