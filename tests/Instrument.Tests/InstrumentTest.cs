@@ -35,7 +35,7 @@ namespace Instrument.Tests
             Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Agilent", false);
         }
 
-        public virtual void Dispose()
+        public void Dispose()
         {
             if (Handler != null)
                 Handler.Dispose();
