@@ -1,9 +1,12 @@
 using System.Configuration;
+using System.Diagnostics;
+using Agilent.SA.SystemInternal;
 
 namespace Agilent.SA.Utils
 {
 	/// <summary>
-	/// The appSettings section of a .config file.
+	/// The appSettings section of a .config file. A file that can't be read is logged and gives no
+	/// settings.
 	/// </summary>
 	public class AssemblySettings
 	{
@@ -13,7 +16,15 @@ namespace Agilent.SA.Utils
 		{
 			ExeConfigurationFileMap map = new ExeConfigurationFileMap();
 			map.ExeConfigFilename = configFile;
-			_settings = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).AppSettings.Settings;
+			try
+			{
+				_settings = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).AppSettings.Settings;
+			}
+			catch (ConfigurationErrorsException ex)
+			{
+				MessageLogger.Instance.Publish("Can't read configuration file " + configFile + ": " + ex.Message, EventLogEntryType.Error);
+				_settings = new KeyValueConfigurationCollection();
+			}
 		}
 
 		/// <summary>

@@ -18,11 +18,18 @@ namespace Instrument.Tests
             AddApp("C");
             WriteConfig(Path.Combine(Folder, "Applications", "C", "C.cs.C.exe.config"), "AppName=Satellite");
             AddApp("E", 1, "AppName=");
+            string broken = Path.Combine(Folder, "Applications", "D", "D.exe.config");
+            AddApp("D");
+            File.WriteAllText(broken, File.ReadAllText(broken).Replace("D title", "D & title"));
 
-            ApplicationFinder finder = Start();
+            ApplicationFinder finder = null;
+            string log = CaptureTrace(() => finder = Start("A", "B", "C"));
 
             var installed = finder.InstalledApplications;
+            Assert.Contains(broken, log);
             Assert.Equal(new[] { "A", "B", "C" }, installed.Keys.OrderBy(k => k));
+            Assert.Equal(new[] { "B", "A", "C" }, finder.SortedLicensedApplications.Values.Select(ai => ai.Name));
+            Assert.Equal(3, finder.LicensedApplications.Count);
             Assert.Equal(1, installed["A"].Order);
             Assert.Equal(0, installed["B"].Order);
             Assert.Equal(2, installed["C"].Order);
