@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Agilent.Sa.SystemBase;
 using Agilent.SA.InstInterfaces;
@@ -23,7 +24,7 @@ namespace Instrument.Tests
 
             ApplicationFinder finder = Start("A");
 
-            Assert.Equal(new[] { "A", "ext" }, Sorted(finder.LicensedApplications.Keys));
+            Assert.Equal(new[] { "A", "ext" }, finder.LicensedApplications.Keys.Cast<string>().OrderBy(k => k, StringComparer.Ordinal));
             Assert.Equal("A", finder.InstalledApplications["A"].Feature);
             Assert.Equal("App A Basic", finder.InstalledApplications["A"].Label);
             Assert.True(finder.InstalledApplications["A"].Enabled);
@@ -41,7 +42,7 @@ namespace Instrument.Tests
 
             ApplicationFinder finder = Start("A");
 
-            Assert.Equal(new[] { "ext" }, Sorted(finder.LicensedApplications.Keys));
+            Assert.Equal(new[] { "ext" }, finder.LicensedApplications.Keys.Cast<string>().OrderBy(k => k, StringComparer.Ordinal));
             Assert.Equal("A", finder.InstalledApplications["A"].Feature);
             Assert.False(Handler.IsValid("A"));
         }
@@ -149,14 +150,6 @@ namespace Instrument.Tests
         static LicenseInstallAction Action(Action body)
         {
             return new LicenseInstallAction((state, license) => body(), PhysicalLicenseState.NotInstalled, null);
-        }
-
-        static string[] Sorted(ICollection keys)
-        {
-            string[] result = new string[keys.Count];
-            keys.CopyTo(result, 0);
-            Array.Sort(result, StringComparer.Ordinal);
-            return result;
         }
     }
 }
