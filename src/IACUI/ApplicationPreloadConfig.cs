@@ -142,8 +142,9 @@ namespace Agilent.SA.IACUI
                 long committed = WinNtDll.GetTotalCommittedBytes();
                 long availBytes = commitLimit - committed;
 
-                var curProcess = Process.GetCurrentProcess();
-                long oursUsage = curProcess.PrivateMemorySize64;
+                long oursUsage;
+                using (var curProcess = Process.GetCurrentProcess())
+                    oursUsage = curProcess.PrivateMemorySize64;
 
                 // 400MB reserved
                 long reserved = 419430400;
@@ -216,21 +217,22 @@ namespace Agilent.SA.IACUI
             {
                 ManagementClass mc;
                 mc = new ManagementClass("Win32_PhysicalMemory");
-                ManagementObjectCollection moc = mc.GetInstances();
-
+                using (mc)
+                using (ManagementObjectCollection moc = mc.GetInstances())
                 foreach (ManagementObject mo in moc)
                 {
                     // Capacity comes back from WMI boxed as an unsigned 64-bit value, so it is
                     // unboxed to ulong before being widened to long.
-                    result += (long)(ulong)mo["Capacity"];
+                    using (mo)
+                        result += (long)(ulong)mo["Capacity"];
                 }
             }
             catch (Exception e)
             {
-                // On any WMI failure the x86 standard of 4 GB is returned whatever the platform,
-                // so on x64 the RAM shortfall check sees 4 GB missing.
+                // On any WMI failure the platform's standard size is returned, so no RAM
+                // shortfall is seen.
                 AssertUtil.DebugAssert("GetActualPhysicalMemory", false, "failed to get actualSize.", string.Empty, e);
-                result = STANDARD_PHYSICAL_MEMORY_XPx86;
+                result = GetStandardPhysicalMemorySize();
             }
 
             return result;

@@ -195,7 +195,7 @@ namespace Agilent.Sa.SystemBase
 					for (int x = 0; x < files2.Length; x++)
 					{
 						string tempStr = files2[x].Name;
-						int index = tempStr.IndexOf(".exe.config");
+						int index = tempStr.IndexOf(".exe.config", StringComparison.OrdinalIgnoreCase);
 						string appName = tempStr.Substring(0, index);
 						// For example, "foo.cs.foo.exe.config" gives "foo.cs", which contains a
 						// dot and is skipped.
@@ -379,8 +379,8 @@ namespace Agilent.Sa.SystemBase
 					RegHelper.TryGetSubKeyValue(RegistryKeys.ExternalApp, "ExternalModuleArgs", external_apps[i], out temp, searchWow64Apps);
 					ai.ExternalModuleArgs = temp;
 					RegHelper.TryGetSubKeyValue(RegistryKeys.ExternalApp, "ScpiName", external_apps[i], out temp, searchWow64Apps);
-					// ToUpper throws if the ScpiName value is absent and temp is null.
-					ai.ScpiName = temp.ToUpper();
+					// A missing ScpiName value leaves ScpiName null.
+					ai.ScpiName = temp == null ? null : temp.ToUpper();
 					RegHelper.TryGetSubKeyValue(RegistryKeys.ExternalApp, "ScpiID", external_apps[i], out torf, searchWow64Apps);
 					ai.ApplicationID = torf;
 					// A missing or zero ScpiID is stored as -1.

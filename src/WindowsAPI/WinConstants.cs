@@ -292,9 +292,10 @@ namespace Agilent.SA.WindowsAPI
         public const uint SWP_SHOWWINDOW = 0x0040;
 
         /// <summary>
-        /// Windows Message for activating window
+        /// Windows Message for activating window: SetWindowPos activates unless SWP_NOACTIVATE
+        /// (0x0010) is given, so this flag sets no bit
         /// </summary>
-        public const uint SWP_ACTIVATE = 0x0010;
+        public const uint SWP_ACTIVATE = 0x0000;
 
         /// <summary>
         /// Parameters of FlashWindowEx function:   

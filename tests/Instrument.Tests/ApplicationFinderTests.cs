@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using Agilent.Sa.SystemBase;
 using Agilent.SA.InstInterfaces;
+using Microsoft.Win32;
 using Xsa.InstConfiguration;
 using Xunit;
 
@@ -46,6 +47,9 @@ namespace Instrument.Tests
             AddExternalApp("hosted", "InstrumentControl", 1);
             AddExternalApp("plain", "ScpiID", 7, "InstrumentControl", 0);
             AddExternalApp("nomodule", "ExternalModule", "");
+            AddExternalApp("noscpi");
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(RegistryKeys.ExternalApp + @"\noscpi", true))
+                key.DeleteValue("ScpiName");
 
             ApplicationFinder finder = Start("A", "B");
 
@@ -60,8 +64,9 @@ namespace Instrument.Tests
             Assert.Equal(7, plain.ApplicationID);
             Assert.False(plain.InstrumentControl);
             Assert.Null(plain.AssemblyName);
+            Assert.Null(finder.InstalledApplications["noscpi"].ScpiName);
             // External apps come after the highest order of the licensed built-in apps.
-            Assert.Equal(new[] { 0, 1, 2, 3 }, finder.SortedLicensedApplications.Keys);
+            Assert.Equal(new[] { 0, 1, 2, 3, 4 }, finder.SortedLicensedApplications.Keys);
             Assert.True(finder.SortedLicensedApplications[1].BuiltIn);
             Assert.False(finder.SortedLicensedApplications[2].BuiltIn);
         }

@@ -131,9 +131,9 @@ namespace Instrument.Tests
             Assert.Equal(baseInst + 157286400, config.GetTotalVirtualMemoryEstimate(new[] { "Missing" }.ToList()));
             Assert.Equal(11 * GB, config.GetVirtualMemoryUpperLimit());
             Assert.Equal(11 * GB - config.GetVirtualMemoryUsedByAllPreloadApps(), config.GetVirtualMemoryAvailable());
-            // Mono has no WMI, so the installed memory is taken as 4 GB against the standard 8 GB;
-            // the two extra instances take 1 GB each.
-            Assert.Equal(11 * GB - 4 * GB - 2 * GB, config.GetVirtualMemoryUpperLimitForSpeed());
+            // Mono has no WMI, so the installed memory is taken as the standard 8 GB; the two
+            // extra instances take 1 GB each.
+            Assert.Equal(11 * GB - 2 * GB, config.GetVirtualMemoryUpperLimitForSpeed());
         }
     }
 }
