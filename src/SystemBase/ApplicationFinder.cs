@@ -173,17 +173,16 @@ namespace Agilent.Sa.SystemBase
 				root = appPath;
             }
 
-			string files = root + @"\Applications";
-			DirectoryInfo di = new DirectoryInfo(files);
+			string appsDir = root + @"\Applications";
+			DirectoryInfo di = new DirectoryInfo(appsDir);
 			if(di.Exists)
             {
 				var dirs = di.GetDirectories();
 				// Each entry has the form "ScpiName,DllName"; only the first field is kept, and
 				// its position sets the display order.
-				foreach (string name_ in RegHelper.ApplicationList)
+				foreach (string appListEntry in RegHelper.ApplicationList)
 				{
-					string[] parts;
-					parts = name_.Trim().Split(','); //"ScpiName,DllName"
+					string[] parts = appListEntry.Trim().Split(','); //"ScpiName,DllName"
 					names.Add(parts[0].Trim());
 				}
 				nextAvailableOrder = names.Count;
@@ -191,12 +190,12 @@ namespace Agilent.Sa.SystemBase
 				for (int i = 0; i < dirs.Length; i++)
 				{
 					// Only the top level of each subdirectory under Applications is searched.
-					var files2 = dirs[i].GetFiles("*.exe.config");
-					for (int x = 0; x < files2.Length; x++)
+					var configFiles = dirs[i].GetFiles("*.exe.config");
+					for (int x = 0; x < configFiles.Length; x++)
 					{
-						string tempStr = files2[x].Name;
-						int index = tempStr.IndexOf(".exe.config", StringComparison.OrdinalIgnoreCase);
-						string appName = tempStr.Substring(0, index);
+						string fileName = configFiles[x].Name;
+						int index = fileName.IndexOf(".exe.config", StringComparison.OrdinalIgnoreCase);
+						string appName = fileName.Substring(0, index);
 						// For example, "foo.cs.foo.exe.config" gives "foo.cs", which contains a
 						// dot and is skipped.
 						if (appName.Contains("."))
@@ -205,7 +204,7 @@ namespace Agilent.Sa.SystemBase
 							continue;
 						}
 					   
-						AssemblySettings setting = new AssemblySettings(files2[x].FullName);
+						AssemblySettings setting = new AssemblySettings(configFiles[x].FullName);
 						if (setting != null) {
 							ApplicationInfo ai = new ApplicationInfo();
 							ai.Name = setting["AppName"];
@@ -221,8 +220,8 @@ namespace Agilent.Sa.SystemBase
 
 							ai.Key = "";
 							// The configs are not stored in the root directory, so get the full path to the file and substring it
-							ai.Codebase = files2[x].FullName.Substring(0,
-																  files2[x].FullName.LastIndexOf(@"\") + 1);
+							ai.Codebase = configFiles[x].FullName.Substring(0,
+																  configFiles[x].FullName.LastIndexOf(@"\") + 1);
 							ai.BuiltIn = true;
 							ai.InstrumentControl = true;
 							ai.AssemblyName = setting["Assembly"];
