@@ -215,9 +215,7 @@ namespace Agilent.SA.IACUI
 
             try
             {
-                ManagementClass mc;
-                mc = new ManagementClass("Win32_PhysicalMemory");
-                using (mc)
+                using (ManagementClass mc = new ManagementClass("Win32_PhysicalMemory"))
                 using (ManagementObjectCollection moc = mc.GetInstances())
                 foreach (ManagementObject mo in moc)
                 {
