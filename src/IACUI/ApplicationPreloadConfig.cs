@@ -557,11 +557,6 @@ namespace Agilent.SA.IACUI
             ISAResourceManagerFactory resManFactory = InstrumentServiceProvider.GetService<ISAResourceManagerFactory>();
             IMessageService messageService = InstrumentServiceProvider.GetService<IMessageService>();
 
-            // Each pair maps an old application name to its current one: if both names are
-            // present, the old entry is dropped so the list has no duplicate, otherwise the old
-            // entry is renamed in place and keeps its position. EMI replaces RECeiver, IFANalyzer
-            // and APD in turn, so the order of these blocks decides which entry survives when
-            // several are present.
             if (resManFactory != null && messageService != null)
             {
                 ISAResourceManager resMan = resManFactory.GetResourceManager("BaseInstrument");
@@ -571,6 +566,11 @@ namespace Agilent.SA.IACUI
 
         private void AdjustBWCEntries(List<string> scpiNames)
         {
+            // Each pair maps an old application name to its current one: if both names are
+            // present, the old entry is dropped so the list has no duplicate, otherwise the old
+            // entry is renamed in place and keeps its position. EMI replaces RECeiver, IFANalyzer
+            // and APD in turn, so the order of these blocks decides which entry survives when
+            // several are present.
             // substitution order is important
             // A <- B
             int indexOfGSM = scpiNames.IndexOf("GSM");
